@@ -418,7 +418,7 @@ public class Gamefield : MonoBehaviour
 				if (IsGameWin ()) 
 					Singleton<GameplayManager>.Instance.ChangeState(GameState.Win);
 				else if(mainDeck.CountCards() == 0
-				        && GetPossibleMoves() == null
+				        && GetPossibleMoves().Count == 0
 				        && !loseLater)
 				{
 					Singleton<GameplayManager>.Instance.ChangeState(GameState.Lose);
@@ -426,7 +426,7 @@ public class Gamefield : MonoBehaviour
 			});
 		} else {
 			if(mainDeck.CountCards() == 0
-			   && GetPossibleMoves() == null
+			   && GetPossibleMoves().Count == 0
 			   && !loseLater)
 			{
 				Singleton<GameplayManager>.Instance.ChangeState(GameState.Lose);

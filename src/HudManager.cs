@@ -103,6 +103,11 @@ public class HudManager : Singleton<HudManager> {
         rateUsPanel.SetActive (true);
     }
 
+    public void OpenInGamePanel () {
+        HideAllPanels ();
+        inGamePanel.SetActive (true);
+    }
+
     public void UpdateScore (int score) {
         scoreText.text = score.ToString ();
     }

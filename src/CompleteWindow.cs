@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CompleteWindow : MonoBehaviour
+{
+	public void OpenWindow(int score, int move)
+	{
+		Singleton<HudManager>.Instance.OpenFinishPanel (score, move);
+		SingletonPrefab<SoundManager>.Instance.PlayFinishSound ();
+		SingletonPrefab<SoundManager>.Instance.PlayParticleSound ();
+	}
+}

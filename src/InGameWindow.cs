@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InGameWindow : MonoBehaviour
+{
+	public void OpenWindow()
+	{
+		Singleton<HudManager>.Instance.OpenInGamePanel ();
+	}
+}

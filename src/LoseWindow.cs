@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoseWindow : MonoBehaviour
+{
+	public void OpenWindow()
+	{
+		Singleton<HudManager>.Instance.OpenLosePanel ();
+		SingletonPrefab<SoundManager>.Instance.PlayLoseSound ();
+	}
+}

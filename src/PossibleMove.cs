@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class PossibleMove
+{
+	public SlotDeck deckTo;
+	public List<Card> cardsMove;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SettingsWindow : MonoBehaviour
+{
+	public void OpenWindow()
+	{
+		Singleton<HudManager>.Instance.OpenSettingsPanel ();
+	}
+}

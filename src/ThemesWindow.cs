@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ThemesWindow : MonoBehaviour
+{
+	public void OpenWindow()
+	{
+		Singleton<HudManager>.Instance.OpenThemesPanel ();
+	}
+}
