@@ -78,7 +78,8 @@ public static class Commands
 
 	/// <summary>
 	/// What the screen shows, one line each: visible sprites with their screen rectangles (left,
-	/// bottom, width, height), images, texts, buttons and toggles, meshes with effects, then the
+	/// bottom, width, height), images, texts, buttons and toggles, meshes with effects, audio sources
+	/// with the last effects they played (at the volume heard), then the
 	/// editor's gizmos.
 	/// </summary>
 	static string Show()
@@ -102,6 +103,11 @@ public static class Commands
 			if (c is Text text) screen.AppendLine("text " + c.name + " \"" + text.text + "\"");
 			if (c is Button) screen.AppendLine("button " + c.name);
 			if (c is Toggle toggle) screen.AppendLine("toggle " + c.name + (toggle.isOn ? " on" : " off"));
+			if (c is AudioSource source)
+			{
+				screen.AppendLine(FormattableString.Invariant($"audio {c.name} volume {source.volume:F2}{(source.isPlaying ? " playing " + source.clip.name : "")}{(source.loop ? " loop" : "")}")
+					+ " last played" + string.Concat(source.played.Skip(source.played.Count - 3).Select(p => FormattableString.Invariant($" {p.Key.name} at {p.Value:F2}"))));
+			}
 			if (c is Graphic graphic && c.GetComponent<BaseMeshEffect>() != null)
 			{
 				var mesh = graphic.BuildMesh();
