@@ -416,9 +416,12 @@ namespace UnityEngine
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
             Vector3 worldPosition = position, worldScale = lossyScale;
-            (parentTransform == null ? Engine.roots : parentTransform.children).Remove(this);
-            parentTransform = newParent;
-            (newParent == null ? Engine.roots : newParent.children).Add(this);
+            if (newParent != parentTransform)
+            {
+                (parentTransform == null ? Engine.roots : parentTransform.children).Remove(this);
+                parentTransform = newParent;
+                (newParent == null ? Engine.roots : newParent.children).Add(this);
+            }
             if (worldPositionStays)
             {
                 Vector3 s = newParent == null ? new Vector3(1, 1, 1) : newParent.lossyScale;
