@@ -108,7 +108,7 @@ namespace UnityEngine
                 return true;
             }
             if (!value.GetType().IsDefined(typeof(SerializableAttribute))) return false;
-            copy = Activator.CreateInstance(value.GetType(), true);
+            copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
             foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (TryCopy(f.GetValue(value), map, out mapped)) f.SetValue(copy, mapped);
