@@ -163,9 +163,12 @@ public static class Scene
 		StateButton("Settings", menu, GameState.Settings);
 		StateButton("Themes", menu, GameState.Themes);
 		var rateUsButton = StateButton("RateUs", menu, GameState.RateUs);
+		var difficulties = menu.gameObject.AddComponent<ToggleGroup>();
 		foreach (GameDifficult difficult in Enum.GetValues(typeof(GameDifficult)))
 		{
-			MakeToggle(difficult.ToString(), menu, difficult == GameDifficult.Easy).gameObject.AddComponent<GameDifficultChanger>()._target = difficult;
+			var toggle = MakeToggle(difficult.ToString(), menu, difficult == GameDifficult.Easy);
+			toggle.group = difficulties;
+			toggle.gameObject.AddComponent<GameDifficultChanger>()._target = difficult;
 		}
 		var menuCards = Node("MenuCards", canvas, typeof(RectTransform)).GetComponent<RectTransform>();
 		for (int i = 0; i < 5; i++) Add<Image>("MenuCard" + i, menuCards);

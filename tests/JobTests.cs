@@ -38,9 +38,11 @@ public class JobTests
 	public void Difficulty_sets_the_suits_of_the_next_game()
 	{
 		Launch();
-		foreach (var choice in new[] { Tuple.Create("", 1), Tuple.Create("Medium", 2), Tuple.Create("Hard", 4) })
+		foreach (var choice in new[] { Tuple.Create("Easy", 1), Tuple.Create("Medium", 2), Tuple.Create("Hard", 4), Tuple.Create("Easy", 1) })
 		{
-			if (choice.Item1 != "") Run("toggle " + choice.Item1);
+			Run("toggle " + choice.Item1);
+			string on = string.Join(" ", Hud.mainMenuPanel.GetComponentsInChildren<Toggle>().Where(t => t.isOn).Select(t => t.name));
+			Assert.Equal(choice.Item1, on);
 			Run("press Play");
 			Assert.Equal(choice.Item2, AllCards().Select(c => c.suit).Distinct().Count());
 			Run("press Pause", "press Menu");

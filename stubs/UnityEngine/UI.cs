@@ -69,13 +69,34 @@ namespace UnityEngine.UI
         public UnityEvent onClick = new UnityEvent();
     }
 
+    /// <summary>
+    /// Keeps exactly one of its toggles on; switching off the one that is on is not allowed.
+    /// </summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
+    }
+
     public class Toggle : MonoBehaviour
     {
         [SerializeField] bool m_IsOn;
+        ToggleGroup m_Group;
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                if (m_Group != null) m_Group.toggles.Remove(this);
+                m_Group = value;
+                if (value != null) value.toggles.Add(this);
+            }
+        }
+
         /// <summary>
-        /// Raises onValueChanged only when the value changes.
+        /// Raises onValueChanged only when the value changes. In a group, turning one on turns
+        /// the others off, and the one that is on can't be turned off.
         /// </summary>
         public bool isOn
         {
@@ -83,7 +104,10 @@ namespace UnityEngine.UI
             set
             {
                 if (m_IsOn == value) return;
+                if (!value && m_Group != null && !m_Group.toggles.Any(t => t != this && t.m_IsOn)) return;
                 m_IsOn = value;
+                if (value && m_Group != null)
+                    foreach (Toggle other in m_Group.toggles.ToArray()) if (other != this) other.isOn = false;
                 onValueChanged.Invoke(value);
             }
         }
