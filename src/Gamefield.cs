@@ -36,8 +36,8 @@ public class Gamefield : MonoBehaviour
 
 	#region Update
 	/// <summary>
-	/// Undo state and hints are refreshed only when a drop really moved cards to a different
-	/// column.
+	/// Undo state and hints are refreshed when a drop really moved cards to a different column;
+	/// once the draw pile is empty, the lose check after every drop refreshes the hints too.
 	/// </summary>
 	void Update()
 	{
@@ -112,6 +112,12 @@ public class Gamefield : MonoBehaviour
 						Singleton<GameplayManager>.Instance.gameState = GameState.Play;
 						Singleton<UndoRedoManager>.Instance.SaveStateField ();
 						FindStartAnimationCompletedDeck ();
+						for (int i = 0; i < slotDecks.Length; i++) {
+							if (slotDecks [i].CountCards () > 0 && !slotDecks [i].GetLastCard ().IsOpenCard ()) {
+								slotDecks [i].GetLastCard ().FlipCard ();
+							}
+							slotDecks [i].DrawDeck ();
+						}
 						UpdatePossibleMoves ();
 					});
 				}
@@ -249,6 +255,7 @@ public class Gamefield : MonoBehaviour
 	public void StartGame(int countSuit)
 	{
 		AdManager.Instance.ShowVideoSkippableOrFull (0);
+		DOTween.KillAll ();
 		gameObject.SetActive (true);
 		isPaused = false;
 		loseLater = false;
@@ -389,7 +396,7 @@ public class Gamefield : MonoBehaviour
 
 	/// <summary>
 	/// Removes all finished runs, then checks win or loss; a loss needs an empty draw pile, no
-	/// hints, and loseLater unset.
+	/// hints for the columns as they now stand, and loseLater unset.
 	/// </summary>
 	void FindStartAnimationCompletedDeck()
 	{
@@ -414,11 +421,12 @@ public class Gamefield : MonoBehaviour
 				for (int i = 0; i < decksCanRemove.Count; i++) {
 					completeDeck.AddCards (decksCanRemove [i]);
 				}
+				Singleton<UndoRedoManager>.Instance.SaveLastStateAnew ();
 				Singleton<GameplayManager>.Instance.gameState = GameState.Play;
 				if (IsGameWin ()) 
 					Singleton<GameplayManager>.Instance.ChangeState(GameState.Win);
 				else if(mainDeck.CountCards() == 0
-				        && GetPossibleMoves().Count == 0
+				        && UpdatePossibleMoves().Count == 0
 				        && !loseLater)
 				{
 					Singleton<GameplayManager>.Instance.ChangeState(GameState.Lose);
@@ -426,7 +434,7 @@ public class Gamefield : MonoBehaviour
 			});
 		} else {
 			if(mainDeck.CountCards() == 0
-			   && GetPossibleMoves().Count == 0
+			   && UpdatePossibleMoves().Count == 0
 			   && !loseLater)
 			{
 				Singleton<GameplayManager>.Instance.ChangeState(GameState.Lose);

@@ -1,7 +1,8 @@
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
-/// Also hides the game field; Gamefield.StartGame shows it again.
+/// Also hides the game field and stops its tweens; Gamefield.StartGame shows it again.
 /// </summary>
 public class MainMenuWindow : MonoBehaviour
 {
@@ -9,5 +10,6 @@ public class MainMenuWindow : MonoBehaviour
 	{
 		Singleton<HudManager>.Instance.OpenMainMenu ();
 		Singleton<GameplayManager>.Instance.gameField.gameObject.SetActive (false);
+		DOTween.KillAll ();
 	}
 }

@@ -66,7 +66,7 @@ public class MusicManager : SingletonPrefab<MusicManager> {
     }
 
     public void FadeOut () {
-        if (currentAudoSourceMusic.volume >= 1 && !PlayerPrefsX.GetBool ("MUSIC_ON", true)) {
+        if (currentAudoSourceMusic.volume >= maxMusicVolume && PlayerPrefsX.GetBool ("MUSIC_ON", true)) {
             StartCoroutine (FadeAudio (1, Fade.Out));
         }
     }

@@ -21,11 +21,21 @@ public class UndoRedoManager : Singleton<UndoRedoManager>
 	}
 
 	/// <summary>
-	/// Drops the newest state and loads the one before it; the dealt position is never dropped.
+	/// Takes the newest state anew, once a finished run that was still moving when it was saved lies
+	/// in the complete pile.
+	/// </summary>
+	public void SaveLastStateAnew()
+	{
+		states [states.Count - 1] = Singleton<GameplayManager>.Instance.gameField.GetSavingData ();
+	}
+
+	/// <summary>
+	/// Drops the newest state and loads the one before it; the dealt position is never dropped, and
+	/// nothing is undone while cards are still moving.
 	/// </summary>
 	public void Undo()
 	{
-		if (states.Count < 2) {
+		if (states.Count < 2 || Singleton<GameplayManager>.Instance.GetGameState () != GameState.Play) {
 			return;
 		}
 		states.RemoveAt (states.Count - 1);

@@ -121,8 +121,13 @@ public class JobTests
 		Drag(Column(0).GetLastCard(), Column(1).GetLastCard());
 		Assert.Equal("InGamePanel", ActivePanels());
 		Run("press Pause", "press Menu");
-		Position("", kings);
+		Position("6h 5c 5c 5c 5c 5c 5c 5c 5c 5c", Enumerable.Repeat("5c", 10).ToArray());
+		Run("click " + At(Field.mainDeck), "wait 1.5");
+		Assert.Equal("InGamePanel", ActivePanels());
+		Run("press Pause", "press Menu");
+		Position("", new[] { "Ad Qs", "Kh" }.Concat(Enumerable.Repeat("5c", 8)).ToArray());
 		Drag(Column(0).GetLastCard(), Column(1).GetLastCard());
+		Assert.Equal("LosePanel", ActivePanels());
 		Run("press Restart");
 		Assert.Equal("InGamePanel", ActivePanels());
 		Assert.Equal(50, Field.mainDeck.CountCards());
@@ -172,6 +177,15 @@ public class JobTests
 		Assert.Equal("0", Hud.movesText.text);
 		Assert.Equal(dealt, string.Join("|", Field.slotDecks.Select(Cards)));
 		Assert.Equal(50, Field.mainDeck.CountCards());
+		Run("click " + At(Field.mainDeck), "wait 1.5", "click " + At(Field.mainDeck), "wait 0.3", "press Undo", "wait 1.5");
+		Assert.Equal(104, Field.slotDecks.Sum(d => d.CountCards()) + Field.mainDeck.CountCards());
+		Launch();
+		Position("", "Ks Qs Js Ts 9s 8s 7s 6s 5s 4s 3s 2s", "As", "5d", "6h");
+		Drag(Column(1).GetLastCard(), Column(0).GetLastCard());
+		Run("wait 1");
+		Drag(Column(2).GetLastCard(), Column(3).GetLastCard());
+		Run("press Undo", "wait 0.1");
+		Assert.Equal(13, Field.completeDeck.CountCards());
 	}
 
 	[Fact]
@@ -185,10 +199,12 @@ public class JobTests
 		Run("press Resume");
 		Assert.Equal("InGamePanel", ActivePanels());
 		Assert.Equal(1, Time.timeScale);
-		Run("press Pause", "press Restart");
+		Run("click " + At(Field.mainDeck), "wait 0.3", "press Pause", "press Restart", "wait 1.5");
 		Assert.Equal(new[] { "InGamePanel", "0", "50" }, new[] { ActivePanels(), Hud.movesText.text, Field.mainDeck.CountCards().ToString() });
-		Run("key Escape", "press Menu");
+		Run("click " + At(Field.mainDeck), "wait 0.3", "press Pause", "press Menu");
 		Assert.Equal("MainMenuPanel", ActivePanels());
+		Run("wait 1.5", "press Play");
+		Assert.Equal("InGamePanel", ActivePanels());
 	}
 
 	[Fact]
@@ -256,7 +272,7 @@ public class JobTests
 	public void Actions_play_their_effects_and_the_music_loops_and_fades_in()
 	{
 		Launch();
-		Position("Ks Ks Ks Ks Ks Ks Ks Ks Ks Ks", "9s", "Th");
+		Position("Qs Ks Ks Ks Ks Ks Ks Ks Ks Ks", "9s", "Th");
 		Drag(Column(0).GetLastCard(), Column(1).GetLastCard());
 		Run("click " + At(Field.mainDeck), "wait 1.5");
 		Assert.Equal(new[] { "TakeCard", "PlaceCard", "TakeFromHead" }, Played("Sound").Skip(Played("Sound").Length - 3));

@@ -177,6 +177,13 @@ namespace DG.Tweening
             }
             return killed.Count;
         }
+
+        public static int KillAll()
+        {
+            int count = active.Count;
+            active.Clear();
+            return count;
+        }
     }
 
     public static class TweenExtensions

@@ -62,7 +62,8 @@ namespace UnityEngine.UI
                 }
             }
 
-            var uiElementHeight = topY - bottomY;
+            // A flat mesh, all of one y, takes the bottom colour instead of dividing by zero.
+            var uiElementHeight = topY > bottomY ? topY - bottomY : 1;
 
             for (int i = 0; i < vertexCount; i++)
             {
