@@ -135,21 +135,12 @@ public class Gamefield : MonoBehaviour
 			RaycastHit2D hit = Physics2D.Raycast(mousePosWorld, Vector2.zero, 100f, ~(1 << LayerMask.NameToLayer("DragCard")));
 			if(hit.collider != null) {
 				Deck deckColliderChild = null;
-				Card cardChild = null;
-				Card _card = hit.collider.GetComponent<Card> ();
-
-				if (_card != null) {
-					cardChild = _card;
-				}
+				Card cardChild = hit.collider.GetComponent<Card> ();
 
 				if (cardChild != null) {
 					deckColliderChild = cardChild.GetDeck ();
 				} else {
-					Deck _deck = hit.collider.GetComponent<Deck> ();
-					if(_deck != null)
-					{
-						deckColliderChild = _deck;
-					}
+					deckColliderChild = hit.collider.GetComponent<Deck> ();
 				}
 				// An empty column accepts any run; a filled one needs its last card exactly one
 				// rank above the run's first card.
@@ -356,7 +347,7 @@ public class Gamefield : MonoBehaviour
 			List<CardInfo> ciList = slotDecks [i].GetSerializableInfo ();
 			// Columns store enums as names; the other decks use the default numeric form, so
 			// loading must read each the same way it was written.
-			result.Add ("slotDeck_" + i + "", JsonConvert.SerializeObject (ciList, new JsonConverter[]{ new StringEnumConverter () }));
+			result.Add ("slotDeck_" + i, JsonConvert.SerializeObject (ciList, new JsonConverter[]{ new StringEnumConverter () }));
 		}
 		result.Add ("mainDeck", JsonConvert.SerializeObject (mainDeck.GetSerializableInfo ()));
 		result.Add ("completeDeck", JsonConvert.SerializeObject (completeDeck.GetSerializableInfo ()));
@@ -371,7 +362,7 @@ public class Gamefield : MonoBehaviour
 	public void LoadSavingDataFrom(Dictionary<string, string> source)
 	{
 		for (int i = 0; i < slotDecks.Length; i++){
-			slotDecks [i].LoadFromSerializableInfo (JsonConvert.DeserializeObject <List<CardInfo>> (source ["slotDeck_" + i + ""]));
+			slotDecks [i].LoadFromSerializableInfo (JsonConvert.DeserializeObject <List<CardInfo>> (source ["slotDeck_" + i]));
 		}
 		mainDeck.LoadFromSerializableInfo (JsonConvert.DeserializeObject <List<CardInfo>>(source ["mainDeck"]));
 		completeDeck.LoadFromSerializableInfo (JsonConvert.DeserializeObject <List<CardInfo>>(source ["completeDeck"]));
@@ -458,7 +449,7 @@ public class Gamefield : MonoBehaviour
 			for (int i = slotDecks [skIndex].CountCards() - 2; i >= 0; i--) {
 				Card cur = slotDecks [skIndex].GetCardAt (i);
 				// Rank order assumes RangCard values rise by one from Ace to King.
-				if ((int)cur.rang-1 == (int)curRang && cur.suit == curSuit) {
+				if (cur.rang - 1 == curRang && cur.suit == curSuit) {
 					if (cur.rang == RangCard.King) {
 						result.Add (slotDecks [skIndex].GetCardsFrom (cur, true));
 						// Resetting to Ace ends the climb, so the next card above fails the check
@@ -481,8 +472,7 @@ public class Gamefield : MonoBehaviour
 	/// </summary>
 	bool CheckPutCard(Card source, Card dest)
 	{
-		bool result = (int)dest.rang == (int)source.rang + 1;
-		return result;
+		return dest.rang == source.rang + 1;
 	}
 
 	/* Score and Move Logic */
@@ -560,14 +550,13 @@ public class Gamefield : MonoBehaviour
 		for (int i = 0; i < cardsMove.Count; i++) {
 			cardsMove [i].helperFrom.gameObject.SetActive (true);
 			cardsMove [i].helperFrom.color = colorFrom;
-			List<Card> deck = cardsMove;
 			// All source highlights start together at time 0; the target highlight plays after
 			// them.
 			seqHelp.Insert (0, cardsMove [i].helperFrom.DOFade (0, 1).From ().SetLoops (1, LoopType.Restart).SetEase(Ease.Linear).OnComplete(()=>
 				{
-					for(int z = 0; z < deck.Count; z++){
-						deck[z].helperFrom.color = colorFrom;
-						deck[z].helperFrom.gameObject.SetActive(false);
+					for(int z = 0; z < cardsMove.Count; z++){
+						cardsMove[z].helperFrom.color = colorFrom;
+						cardsMove[z].helperFrom.gameObject.SetActive(false);
 					}
 				}));
 
