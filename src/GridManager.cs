@@ -27,8 +27,8 @@ public class GridManager : Singleton<GridManager> {
         startPostion = new Vector2 (tmpTopLeft.x + offsetTopLeft.x, tmpTopLeft.y - offsetTopLeft.y);
         endPosition = new Vector2 (tmpBottomRight.x - offsetBottomRight.x, tmpBottomRight.y + offsetBottomRight.y);
 
-        var magnitudeWidth = Vector2.Distance (new Vector2 (startPostion.x, startPostion.y), new Vector2 (endPosition.x, startPostion.y));
-        var magnitudeHeight = Vector2.Distance (new Vector2 (startPostion.x, startPostion.y), new Vector2 (startPostion.x, endPosition.y));
+        var magnitudeWidth = Vector2.Distance (startPostion, new Vector2 (endPosition.x, startPostion.y));
+        var magnitudeHeight = Vector2.Distance (startPostion, new Vector2 (startPostion.x, endPosition.y));
 
         // An area 24 wide and 10 tall with a 12x5 grid gives 2x2 cells.
         cellsSize = new Vector2 (magnitudeWidth / sizeGrid.x, magnitudeHeight / sizeGrid.y);
@@ -45,8 +45,8 @@ public class GridManager : Singleton<GridManager> {
         startPostion = new Vector2 (tmpTopLeft.x + offsetTopLeft.x, tmpTopLeft.y - offsetTopLeft.y);
         endPosition = new Vector2 (tmpBottomRight.x - offsetBottomRight.x, tmpBottomRight.y + offsetBottomRight.y);
 
-        var magnitudeWidth = Vector2.Distance (new Vector2 (startPostion.x, startPostion.y), new Vector2 (endPosition.x, startPostion.y));
-        var magnitudeHeight = Vector2.Distance (new Vector2 (startPostion.x, startPostion.y), new Vector2 (startPostion.x, endPosition.y));
+        var magnitudeWidth = Vector2.Distance (startPostion, new Vector2 (endPosition.x, startPostion.y));
+        var magnitudeHeight = Vector2.Distance (startPostion, new Vector2 (startPostion.x, endPosition.y));
 
         cellsSize = new Vector2 (magnitudeWidth / sizeGrid.x, magnitudeHeight / sizeGrid.y);
 

@@ -77,7 +77,7 @@ public class MainDeck : Deck
 		if (CountCards () > 0) {
 			// Integer division, so the label counts whole deals left, e.g. 50 cards over 10
 			// columns shows "5x".
-			countGroupTakenCards.text = Mathf.RoundToInt (cards.Count / Singleton<GameplayManager>.Instance.gameField.slotDecks.Length) + "x";
+			countGroupTakenCards.text = cards.Count / Singleton<GameplayManager>.Instance.gameField.slotDecks.Length + "x";
 			countGroupTakenCards.gameObject.SetActive (true);
 			gameObject.SetActive (true);
 		} else {
