@@ -40,12 +40,12 @@ public class CompleteDeck : Deck
     /// </summary>
     public override Vector3 GetPositionNextCard()
     {
-        float width = -0.1f;
+        float deltaZ = -0.1f;
         Vector3 offsetNextCard = Vector3.zero;
         if (CountCards() > 0)
         {
             offsetNextCard = GetLastCard().transform.localPosition;
-            offsetNextCard += new Vector3(this.distanceCard.x, this.distanceCard.y, width);
+            offsetNextCard += new Vector3(this.distanceCard.x, this.distanceCard.y, deltaZ);
         }
 
         return this.transform.TransformPoint(offsetNextCard);

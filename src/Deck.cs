@@ -194,9 +194,9 @@ public class Deck : MonoBehaviour
 
         if (removeFromOrigin)
         {
-            foreach (var removingCards in deletingCards)
+            foreach (var removingCard in deletingCards)
             {
-                this.cards.Remove(removingCards);
+                this.cards.Remove(removingCard);
             }
         }
 
@@ -289,13 +289,13 @@ public class Deck : MonoBehaviour
 
     public override string ToString()
     {
-        string threeValue = "  { ";
+        string result = "  { ";
         for (int i = 0; i < cards.Count; i++)
         {
-            threeValue += "{" + i + ": " + cards[i].suit + "-" + cards[i].rang + "}\r\n";
+            result += "{" + i + ": " + cards[i].suit + "-" + cards[i].rang + "}\r\n";
         }
-        threeValue += "   }";
-        return threeValue;
+        result += "   }";
+        return result;
     }
     
     /// <summary>
@@ -327,12 +327,12 @@ public class Deck : MonoBehaviour
     /// </summary>
     public virtual Vector3 GetPositionNextCard()
     {
-        float width = -0.1f;
+        float deltaZ = -0.1f;
         Vector3 offsetNextCard = Vector3.zero;
         if (CountCards() > 0)
         {
             offsetNextCard = GetLastCard().transform.localPosition;
-            offsetNextCard += new Vector3(this.distanceCard.x, this.distanceCard.y, width);
+            offsetNextCard += new Vector3(this.distanceCard.x, this.distanceCard.y, deltaZ);
         }
       
         return this.transform.TransformPoint(offsetNextCard);

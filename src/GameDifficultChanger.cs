@@ -2,12 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class GameDifficultChanger : MonoBehaviour {
-    private Toggle _button;
+    private Toggle _toggle;
     public GameDifficult _target;
 
     private void Awake () {
-        _button = gameObject.GetComponent<Toggle> ();
-        _button.onValueChanged.AddListener (OnClick);
+        _toggle = gameObject.GetComponent<Toggle> ();
+        _toggle.onValueChanged.AddListener (OnClick);
 
         // Each instance resets the difficulty to Easy on Awake. It stays Easy until some toggle
         // turns on.

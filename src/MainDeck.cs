@@ -28,14 +28,14 @@ public class MainDeck : Deck
 	{
 		float z = 0;
 		int order = 100;
-		int countOpenedCards = 0;
+		int groupIndex = 0;
 
 		Vector3 scaleBlock = Singleton<GridManager>.Instance.GetBlockScale (slotSprite.sprite);
 		transform.localScale = new Vector3 (scaleBlock.x, scaleBlock.y, 1);
 		for (int i = 0; i < cards.Count; i++)
 		{
 			cards[i].transform.SetParent(this.transform, false);
-			cards[i].transform.localPosition = new Vector3(countOpenedCards * distanceCard.x, countOpenedCards * distanceCard.y, z);
+			cards[i].transform.localPosition = new Vector3(groupIndex * distanceCard.x, groupIndex * distanceCard.y, z);
 			cards[i].UpdateViewSprite ();
 			cards[i].SetOrder(order);
 
@@ -44,7 +44,7 @@ public class MainDeck : Deck
 			if (i % groupByCard == 0)
 			{
 				order--;
-				countOpenedCards++;
+				groupIndex++;
 			}
 			else
 			{

@@ -31,10 +31,10 @@ public class MusicManager : SingletonPrefab<MusicManager> {
         currentAudoSourceMusic.ignoreListenerVolume = true;
         currentAudoSourceMusic.volume             = GetVolumeMusic ();
 
-        var soundCondition = PlayerPrefsX.GetBool ("MUSIC_ON", true);
+        var musicCondition = PlayerPrefsX.GetBool ("MUSIC_ON", true);
 
         for (int i = 0; i < toggleSpriteses.Length; i++) {
-            toggleSpriteses[i].Toggle (soundCondition);
+            toggleSpriteses[i].Toggle (musicCondition);
         }
     }
 

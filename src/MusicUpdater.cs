@@ -15,7 +15,7 @@ public class MusicUpdater : MonoBehaviour {
 
         // Added before isOn is set, so loading the saved value saves and applies it. The click
         // listener is added after, so startup makes no click sound.
-        toggle.onValueChanged.AddListener (ToggleSound);
+        toggle.onValueChanged.AddListener (ToggleMusic);
 
         toggle.isOn = PlayerPrefsX.GetBool ("MUSIC_ON", true);
         toggle.onValueChanged.AddListener (
@@ -25,7 +25,7 @@ public class MusicUpdater : MonoBehaviour {
         );
     }
 
-    private void ToggleSound (bool isOn) {
+    private void ToggleMusic (bool isOn) {
         PlayerPrefsX.SetBool ("MUSIC_ON", isOn);
 
         SingletonPrefab<MusicManager>.Instance.UpdateMusicStatus ();

@@ -27,8 +27,8 @@ public class ThemeManager : Singleton<ThemeManager>
            cardSetPref.GetComponent<CardSetHandler>().Init();
            GameObject backSuitSet = Instantiate(backSuitSetPrefab, backSuitSetContainer, false);
            backSuitSet.GetComponent<BackSuitSetHandler>().Init();
-           GameObject backSuitSetPref = Instantiate(backgroundSetPrefab, backgroundSetContainer, false);
-           backSuitSetPref.GetComponent<BackgroundSetHandler>().Init();
+           GameObject backgroundSetPref = Instantiate(backgroundSetPrefab, backgroundSetContainer, false);
+           backgroundSetPref.GetComponent<BackgroundSetHandler>().Init();
 
            // Reads the saved background index from PlayerPrefsX; with no saved value it falls back
            // to set 0.
