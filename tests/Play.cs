@@ -50,7 +50,7 @@ static class Play
 	{
 		Run("press Play");
 		var data = new Dictionary<string, string>();
-		for (int i = 0; i < 10; i++) data["slotDeck_" + i] = Json(i < columns.Length ? columns[i] : "");
+		for (int i = 0; i < Field.slotDecks.Length; i++) data["slotDeck_" + i] = Json(i < columns.Length ? columns[i] : "");
 		data["mainDeck"] = Json(pile);
 		data["completeDeck"] = "[]";
 		data["moves"] = "0";
