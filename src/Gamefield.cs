@@ -134,7 +134,7 @@ public class Gamefield : MonoBehaviour
 			// The drag layer is excluded so the ray hits what lies under the dragged cards.
 			RaycastHit2D hit = Physics2D.Raycast(mousePosWorld, Vector2.zero, 100f, ~(1 << LayerMask.NameToLayer("DragCard")));
 			if(hit.collider != null) {
-				Deck deckColliderChild = null;
+				Deck deckColliderChild;
 				Card cardChild = hit.collider.GetComponent<Card> ();
 
 				if (cardChild != null) {
